@@ -129,7 +129,10 @@ namespace cssnf
         public Form1()
         {
             InitializeComponent();
-            Url = HttpsUrl;
+            // FoodShop.ini's URL key (설정) points the program at another receipt server.
+            StringBuilder sbUrl = new StringBuilder(0xff);
+            Utils.GetPrivateProfileString("설정", "URL", HttpsUrl, sbUrl, sbUrl.Capacity, Path.Combine(Directory.GetCurrentDirectory(), "FoodShop.ini"));
+            Url = sbUrl.ToString();
             m_listFilterInfo = new List<FILTERS>();
             m_listFilterInfo.Add(new FILTERS("filter"));
             m_listFilterInfo.Add(new FILTERS("filter2"));
