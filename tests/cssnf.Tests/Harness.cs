@@ -211,13 +211,7 @@ namespace cssnf.Tests
                 Form.Dispose();
             Api.Stop();
             Directory.SetCurrentDirectory(previousDir);
-            try
-            {
-                Directory.Delete(Dir, true);
-            }
-            catch (IOException)
-            {
-            }
+            Directory.Delete(Dir, true);
         }
     }
 }

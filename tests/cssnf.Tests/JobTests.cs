@@ -24,14 +24,24 @@ namespace cssnf.Tests
             using (var h = new Harness())
             {
                 Form1 started = null;
-                var find = new Timer { Interval = 20 };
-                find.Tick += (s, e) => started = started ?? Application.OpenForms.OfType<Form1>().FirstOrDefault();
-                find.Start();
+                bool stillOpen = false;
+                var watch = new Timer { Interval = 20 };
+                DateTime giveUp = DateTime.Now.AddSeconds(8);
+                watch.Tick += (s, e) =>
+                {
+                    started = started ?? Application.OpenForms.OfType<Form1>().FirstOrDefault();
+                    if (DateTime.Now > giveUp && started != null && !started.IsDisposed)
+                    {
+                        stillOpen = true;
+                        started.Close();
+                    }
+                };
+                watch.Start();
                 typeof(Form1).Assembly.EntryPoint.Invoke(null, null);
-                find.Stop();
+                watch.Stop();
 
                 Assert.True(h.HasBox("배달대행 가맹점 프로그램을 찾을 수 없습니다."));
-                Assert.True(started.IsDisposed);
+                Assert.False(stillOpen);
             }
         }
 
