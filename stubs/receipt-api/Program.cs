@@ -18,7 +18,6 @@ namespace ReceiptApi
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly Dictionary<string, Dictionary<string, FILTERS>> filters = new Dictionary<string, Dictionary<string, FILTERS>>();
-        private Thread serving;
 
         // Preset names by shop, with whether each is in use (SetPreset Y / N).
         public readonly Dictionary<string, Dictionary<string, bool>> Presets = new Dictionary<string, Dictionary<string, bool>>();
@@ -39,8 +38,7 @@ namespace ReceiptApi
         public void Start()
         {
             listener.Start();
-            serving = new Thread(Serve) { IsBackground = true };
-            serving.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
         }
 
         public void Stop()
@@ -88,11 +86,11 @@ namespace ReceiptApi
                     return JsonConvert.SerializeObject(SplitAddress(JsonConvert.DeserializeObject<ORG_ADDR>(body).addr ?? ""));
                 case "SetShopFilter":
                     var filterData = JsonConvert.DeserializeObject<FilterData>(body);
-                    ShopFilters(filterData.cccode, filterData.shop_cd)[filterData.Filter.filter_name] = filterData.Filter;
+                    OfShop(filters, filterData.cccode, filterData.shop_cd)[filterData.Filter.filter_name] = filterData.Filter;
                     return JsonConvert.SerializeObject(new RESULT { result_code = "0", result_msg = "필터가 저장 되었습니다." });
                 case "GetShopFilter":
                     var shop = JsonConvert.DeserializeObject<PortData>(body);
-                    var kept = ShopFilters(shop.cccode, shop.shop_cd).Values.ToList();
+                    var kept = OfShop(filters, shop.cccode, shop.shop_cd).Values.ToList();
                     return JsonConvert.SerializeObject(kept.Count > 0 ? kept : null);
                 case "SetPortData":
                     var portData = JsonConvert.DeserializeObject<PortData>(body);
@@ -100,10 +98,7 @@ namespace ReceiptApi
                 case "SetPreset":
                     var preset = JsonConvert.DeserializeObject<PortData>(body);
                     string[] parts = preset.data.Split(new[] { '|' }, 2);
-                    string key = preset.cccode + "|" + preset.shop_cd;
-                    if (!Presets.ContainsKey(key))
-                        Presets[key] = new Dictionary<string, bool>();
-                    Presets[key][parts[1]] = parts[0] == "Y";
+                    OfShop(Presets, preset.cccode, preset.shop_cd)[parts[1]] = parts[0] == "Y";
                     if (parts[0] == "Y")
                         return JsonConvert.SerializeObject(new RESULT { result_code = "0", result_msg = parts[1] + " 영수증을 사용합니다." });
                     return JsonConvert.SerializeObject(new List<SEARCH_RESULT>());
@@ -113,12 +108,15 @@ namespace ReceiptApi
             }
         }
 
-        private Dictionary<string, FILTERS> ShopFilters(string cccode, string shop_cd)
+        /// <summary>
+        /// What is kept for one shop (cccode|shop_cd), made empty the first time.
+        /// </summary>
+        private static Dictionary<string, T> OfShop<T>(Dictionary<string, Dictionary<string, T>> byShop, string cccode, string shop_cd)
         {
             string key = cccode + "|" + shop_cd;
-            if (!filters.ContainsKey(key))
-                filters[key] = new Dictionary<string, FILTERS>();
-            return filters[key];
+            if (!byShop.ContainsKey(key))
+                byShop[key] = new Dictionary<string, T>();
+            return byShop[key];
         }
 
         /// <summary>
@@ -142,7 +140,7 @@ namespace ReceiptApi
             byte[] bytes = portData.data.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(byte.Parse).ToArray();
             string text = new string(Utils.ConvertSpecialChars(bytes, false));
             var results = new List<SEARCH_RESULT>();
-            FILTERS set = ShopFilters(portData.cccode, portData.shop_cd).Values
+            FILTERS set = OfShop(filters, portData.cccode, portData.shop_cd).Values
                 .FirstOrDefault(f => !string.IsNullOrEmpty(f.target) && text.Contains(f.target));
             if (set == null || set.FilterList == null)
                 return results;

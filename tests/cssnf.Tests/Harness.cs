@@ -133,8 +133,7 @@ namespace cssnf.Tests
         /// <summary>The last WM_COPYDATA JSON with dwData 4 that reached the shop's window, or null.</summary>
         public JObject SentToShop()
         {
-            string log = Path.Combine(Dir, "win32.log");
-            string line = File.Exists(log) ? File.ReadAllLines(log).LastOrDefault(l => l.Contains("dwData=4 data=")) : null;
+            string line = StubLog().Split('\n').LastOrDefault(l => l.Contains("dwData=4 data="));
             return line == null ? null : JObject.Parse(Regex.Unescape(line.Substring(line.IndexOf(" data=") + 6)));
         }
 
