@@ -62,12 +62,6 @@ namespace cssnf.Slots
         public void StopServer()
         {
             running = false;
-            if (reader != null)
-            {
-                reader.Join();
-                reader = null;
-            }
-
             if (hSlot != Utils.INVALID_HANDLE_VALUE)
             {
                 Utils.CloseHandle(hSlot);

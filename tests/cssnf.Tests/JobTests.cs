@@ -79,6 +79,8 @@ namespace cssnf.Tests
                     .Where(m => m.Name.StartsWith("<Form1_Load>") && m.GetParameters().Length == 2)
                     .OrderBy(m => m.Name).ElementAt(1);
                 var server = new MailslotServer(h.Form.Handle, Mailslot.MAILSLOT_SERVER_NAME_RECEIPT);
+                FieldInfo slotServer = typeof(Form1).GetField("slotServer", BindingFlags.NonPublic | BindingFlags.Static);
+                slotServer.SetValue(null, server);
                 server.StartServer();
                 server.MAILSLOTEventHandler += (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), h.Form, handler);
                 File.WriteAllBytes(Path.Combine(h.Dir, "COM4"), new byte[0]);
@@ -93,9 +95,11 @@ namespace cssnf.Tests
 
                     SendToSlot(Mailslot.PROTOCOL.CLOSING, "");
                     Assert.True(h.Pump(() => h.Form.IsDisposed));
+                    Assert.False(h.Get<AxSerialPortMonitorAx>("axSerialPortMonitorAx1").IsSniffed);
                 }
                 finally
                 {
+                    slotServer.SetValue(null, null);
                     server.StopServer();
                 }
             }

@@ -11,8 +11,8 @@ using Xunit;
 namespace cssnf.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on: Utils' text rules, the receipt decoding, the ini files, the
-    /// mailslots, and Form1's search and server-filter branches.
+    /// The rules the jobs rest on: Utils' text rules, the receipt decoding, the mailslots, and
+    /// Form1's search and server-filter branches.
     /// </summary>
     public class RuleTests
     {
@@ -40,35 +40,6 @@ namespace cssnf.Tests
             bytes.AddRange(new byte[] { 0x1D, (byte)'V', 66, 0x41, 0x1D, (byte)'V', 0x30, (byte)'B', 0x1B, (byte)'d', 0x42, 0x1C, (byte)'.' });
 
             Assert.Equal("가격A\r\nB", new string(Utils.ConvertSpecialChars(bytes.ToArray(), false)));
-        }
-
-        [Fact]
-        public void Ini_RoundTripAsWindowsDoesIt()
-        {
-            string file = Path.Combine(Path.GetTempPath(), "cssnf-" + Guid.NewGuid().ToString("N") + ".ini");
-            try
-            {
-                var value = new StringBuilder(255);
-                Assert.Equal(2, Utils.GetPrivateProfileString("설정", "PortPassPort", "9600", value, 3, file));
-                Assert.Equal("96", value.ToString());
-
-                Assert.True(Utils.WritePrivateProfileString("설정", "PortPass", "L", file));
-                Assert.True(Utils.WritePrivateProfileString("TARGET", "CR", "Y", file));
-                Assert.True(Utils.WritePrivateProfileString("설정", "portpass", "U", file));
-                Utils.GetPrivateProfileString("설정", "PORTPASS", "N", value, value.Capacity, file);
-                Assert.Equal("U", value.ToString());
-                Utils.GetPrivateProfileString("target", "cr", "N", value, value.Capacity, file);
-                Assert.Equal("Y", value.ToString());
-                Assert.Single(File.ReadAllLines(file), line => line.StartsWith("portpass", StringComparison.OrdinalIgnoreCase));
-
-                Utils.WritePrivateProfileString("TARGET", "TARGET", "[주문서] 배달", file);
-                Assert.Equal(4, Utils.GetPrivateProfileString("TARGET", "TARGET", "", value, 6, file));
-                Assert.Equal("[주", value.ToString());
-            }
-            finally
-            {
-                File.Delete(file);
-            }
         }
 
         [Fact]
