@@ -25,7 +25,6 @@ namespace cssnf.Slots
 
         private readonly string slotName;
         private IntPtr hSlot = Utils.INVALID_HANDLE_VALUE;
-        private Thread reader;
         private volatile bool running;
 
         [DllImport("kernel32", SetLastError = true)]
@@ -55,8 +54,7 @@ namespace cssnf.Slots
             }
 
             running = true;
-            reader = new Thread(ReadMessages) { IsBackground = true };
-            reader.Start();
+            new Thread(ReadMessages) { IsBackground = true }.Start();
         }
 
         public void StopServer()
