@@ -202,7 +202,10 @@ namespace cssnf
                     }
                     
                     // m_ListData has to be filled before SearchTextAll runs, because every search
-                    // reads those lines.
+                    // reads those lines. allBytes holds every receipt kept in the buffer, so the
+                    // lines are built anew from it.
+                    if (m_ListData != null)
+                        m_ListData.Clear();
                     MakeCharsToStringList(Utils.ConvertSpecialChars(allBytes, false));
                     
                     var listResult = SearchTextAll();
@@ -218,24 +221,26 @@ namespace cssnf
                         }   
                     }
                     
-                    // rSplit keeps its default field values when the request fails or returns
-                    // null, because RequestSplitAddress only overwrites them on a non-null result.
-                    RequestSplitAddress(address, ref rSplit);
-                    foreach (var result in listResult)
+                    // When the request fails or returns null, the address and detail read from the
+                    // receipt are kept as they are.
+                    if (RequestSplitAddress(address, ref rSplit))
                     {
-                        if (result.subject.Equals("ADDR"))
+                        foreach (var result in listResult)
                         {
-                            result.value = rSplit.addr;
-                        }
-                        else if (result.subject.Equals("ADDR_DETAIL"))
-                        {
-                            // A detail result that found text is replaced by "addr detail" from
-                            // the splitter. An empty one takes the splitter's detail alone, so the
-                            // text read from the receipt itself is never kept.
-                            if (result.value.Length > 0)
-                                result.value = string.Format("{0} {1}", rSplit.addr, rSplit.detail);
-                            else
-                                result.value = rSplit.detail;
+                            if (result.subject.Equals("ADDR"))
+                            {
+                                result.value = rSplit.addr;
+                            }
+                            else if (result.subject.Equals("ADDR_DETAIL"))
+                            {
+                                // A detail result that found text is replaced by "addr detail" from
+                                // the splitter. An empty one takes the splitter's detail alone, so the
+                                // text read from the receipt itself is not kept.
+                                if (result.value.Length > 0)
+                                    result.value = string.Format("{0} {1}", rSplit.addr, rSplit.detail);
+                                else
+                                    result.value = rSplit.detail;
+                            }
                         }
                     }
                     
@@ -264,10 +269,9 @@ namespace cssnf
                                 subject = "결제 수단";
                                 break;
                         }
-                        // A subject outside the switch is added with an empty key. JObject.Add
-                        // throws on a duplicate key, so two results with the same subject end in
-                        // the catch below.
-                        jo.Add(subject, result.value);
+                        // A subject outside the switch is set under an empty key. When both filter
+                        // sets match, a subject comes twice and the later set's value is kept.
+                        jo[subject] = result.value;
                     }
                     
                     if (jo.Count > 0)
@@ -303,9 +307,17 @@ namespace cssnf
                 {
                     Utils.PrintToLPT(allBytes, PortPassName);
                 }
-
-                // The buffers are reset only while hidden. While the settings window is open,
-                // receipts keep adding to them so they can be tested against filters.
+            }
+            catch (Exception ex)
+            {
+                LogManager lm = new LogManager();
+                lm.writeLine(ex.ToString());
+            }
+            finally
+            {
+                // The buffers are reset only while hidden, also after a failed receipt. While the
+                // settings window is open, receipts keep adding to them so they can be tested
+                // against filters.
                 if (!mShowWindow)
                 {
                     iSent = 0;
@@ -314,11 +326,6 @@ namespace cssnf
                     if (m_Listbyte != null)
                         m_Listbyte.Clear();
                 }
-            }
-            catch (Exception ex)
-            {
-                LogManager lm = new LogManager();
-                lm.writeLine(ex.ToString());
             }
         }
 
@@ -465,11 +472,11 @@ namespace cssnf
         }
 
         /// <summary>
-        /// The address is POSTed to the AddrSplitter service. rtnAddr is changed only when a
-        /// non-null result comes back. A non-OK status leaves it as it was, and so does any
-        /// exception, which is printed to the console and not logged.
+        /// The address is POSTed to the AddrSplitter service. rtnAddr is changed, and true returned,
+        /// only when a non-null result comes back. A non-OK status leaves it as it was, and so does
+        /// any exception, which is printed to the console and not logged.
         /// </summary>
-        private void RequestSplitAddress(string address, ref RTN_ORG_ADDR rtnAddr)
+        private bool RequestSplitAddress(string address, ref RTN_ORG_ADDR rtnAddr)
         {
             try
             {
@@ -507,6 +514,7 @@ namespace cssnf
                                 {
                                     rtnAddr.addr = result.addr;
                                     rtnAddr.detail = result.detail;
+                                    return true;
                                 }
                             }
                         }
@@ -528,12 +536,14 @@ namespace cssnf
             {
                 Console.WriteLine(e.ToString());
             }
+
+            return false;
         }
 
         /// <summary>
         /// The matched fields of every filter set whose target appears on any line are collected.
-        /// Sets with an empty target are skipped. A set with a null target throws, and then the
-        /// whole method returns null. Callers iterate over the result.
+        /// Sets with an empty target are skipped. A set with a null target, or a line offset outside
+        /// the lines, throws; the results found before it are returned. Callers iterate over them.
         /// </summary>
         private List<SEARCH_RESULT> SearchTextAll()
         {
@@ -607,8 +617,8 @@ namespace cssnf
                                         if (filter.updown.Equals("u"))
                                         {
                                             // An offset that lands outside m_ListData throws. That
-                                            // drops every result into the catch, so the method
-                                            // returns null.
+                                            // ends the search in the catch, with the results found
+                                            // so far.
                                             strFound = m_ListData[pos - filter.lineNo];
                                         }
                                         else
@@ -644,7 +654,7 @@ namespace cssnf
                 lm.writeLine(e.ToString());
             }
 
-            return null;
+            return listResult;
         }
 
         private void SearchText()

@@ -135,6 +135,20 @@ namespace cssnf.Tests
                 Assert.Equal("", (string)sent["결제 수단"]);
                 Assert.Equal(Harness.Receipt, File.ReadAllBytes(Path.Combine(h.Dir, "IncommingBytes.dat")));
                 Assert.Equal(0, h.Get<int>("iSent"));
+
+                // The splitter can't be reached and a field's line is out of range: the address as
+                // read stays, what was read still goes out, and the buffers reset.
+                h.Set("Url", "http://127.0.0.1:1/");
+                var memo = h.Filters[0].FilterList[(int)FILTER.MEMO];
+                memo.method = 2;
+                memo.locator = "전화번호";
+                memo.updown = "u";
+                memo.lineNo = 99;
+                h.Print(Harness.Receipt);
+                Assert.True(h.Pump(() => h.StubLog().Split('\n').Count(l => l.Contains("dwData=4 data=")) == 2));
+                Assert.Equal("서울시 강남구 역삼동 123-4 한빛빌라 201호", (string)h.SentToShop()["주소"]);
+                Assert.Equal("15,000", (string)h.SentToShop()["주문금액"]);
+                Assert.Equal(0, h.Get<int>("iSent"));
             }
         }
 

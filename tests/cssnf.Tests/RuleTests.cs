@@ -92,7 +92,9 @@ namespace cssnf.Tests
 
                 set.FilterList[(int)FILTER.TELNO].updown = "u";
                 set.FilterList[(int)FILTER.TELNO].lineNo = 99;
-                Assert.Null(h.Call("SearchTextAll"));
+                results = ((List<SEARCH_RESULT>)h.Call("SearchTextAll")).ToDictionary(r => r.subject, r => r.value);
+                Assert.Equal("15,000", results["AMOUNT"]);
+                Assert.False(results.ContainsKey("TELNO"));
             }
         }
 
