@@ -2072,7 +2072,9 @@ namespace cssnf
                             using (var jtr = new JsonTextReader(sr))
                             {
                                 var jser = new JsonSerializer();
-                                List<SEARCH_RESULT> results = jser.Deserialize<List<SEARCH_RESULT>>(jtr);
+                                RESULT results = jser.Deserialize<RESULT>(jtr);
+                                if (results != null && results.result_code.Equals("0"))
+                                    MessageBox.Show(results.result_msg);
                             }
                         }
                     }

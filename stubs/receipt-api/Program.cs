@@ -99,9 +99,7 @@ namespace ReceiptApi
                     var preset = JsonConvert.DeserializeObject<PortData>(body);
                     string[] parts = preset.data.Split(new[] { '|' }, 2);
                     OfShop(Presets, preset.cccode, preset.shop_cd)[parts[1]] = parts[0] == "Y";
-                    if (parts[0] == "Y")
-                        return JsonConvert.SerializeObject(new RESULT { result_code = "0", result_msg = parts[1] + " 영수증을 사용합니다." });
-                    return JsonConvert.SerializeObject(new List<SEARCH_RESULT>());
+                    return JsonConvert.SerializeObject(new RESULT { result_code = "0", result_msg = parts[1] + (parts[0] == "Y" ? " 영수증을 사용합니다." : " 영수증을 사용하지 않습니다.") });
                 default:
                     status = 404;
                     return "null";
