@@ -941,15 +941,15 @@ namespace cssnf
         /// </summary>
         private int GetCurrentReceipt()
         {
-            int udx = 0;
+            int indexFilter = 0;
             try
             {
                 if (rdFilterSet1.Checked)
-                    udx = 0;
+                    indexFilter = 0;
                 else if (rdFilterSet2.Checked)
-                    udx = 1;
+                    indexFilter = 1;
                 else
-                    udx = 0;
+                    indexFilter = 0;
             }
             catch (Exception e)
             {
@@ -957,7 +957,7 @@ namespace cssnf
                 lm.writeLine(e.ToString());
             }
 
-            return udx;
+            return indexFilter;
         }
 
         /// <summary>
@@ -969,8 +969,8 @@ namespace cssnf
         {
             try
             {
-                int udx = GetCurrentReceipt();
-                FILTERS filter = m_listFilterInfo[udx];
+                int indexFilter = GetCurrentReceipt();
+                FILTERS filter = m_listFilterInfo[indexFilter];
                 string iniName = filter.filter_name + ".ini";
                 // The path comes from the working directory, not the exe folder, so the caller's
                 // start directory decides which ini file is used.
@@ -1663,17 +1663,17 @@ namespace cssnf
         }
 
         /// <summary>
-        /// udx picks the field (subject index) from the current filter set's index. Only the target
-        /// and CR of filterNo are shown here.
+        /// indexFilter picks the field (subject index) from the current filter set's index. Only the
+        /// target and CR of filterNo are shown here.
         /// </summary>
         private FILTER_INFO ReadSubjectFromFilter(int filterNo)
         {
-            int udx = GetCurrentReceipt();
+            int indexFilter = GetCurrentReceipt();
             FILTERS filter = m_listFilterInfo[filterNo];
             tbTarget.Text = filter.target;
             if (filter.CR == null) filter.CR = "N";
             chkCRUse.Checked = filter.CR.Equals("Y") ? true : false;
-            return m_listFilterInfo[filterNo].FilterList[udx];
+            return m_listFilterInfo[filterNo].FilterList[indexFilter];
         }
         #endregion
 
@@ -1706,9 +1706,9 @@ namespace cssnf
         {
             if (sender is RadioButton)
             {
-                int method = CurrentSubjectInt();
-                int udx = GetCurrentReceipt();
-                FILTER_INFO fi = m_listFilterInfo[udx].FilterList[method];
+                int indexFilterItem = CurrentSubjectInt();
+                int indexFilter = GetCurrentReceipt();
+                FILTER_INFO fi = m_listFilterInfo[indexFilter].FilterList[indexFilterItem];
                 SetFilterInfoToControl(fi);
             }
         }
