@@ -164,7 +164,7 @@ namespace cssnf
                 int offset = 0;
                 foreach (byte[] buf in m_Listbyte)
                 {
-                    for (int i = 0, n = 0; i < buf.Length; i++, ++offset, ++n)
+                    for (int i = 0; i < buf.Length; i++, ++offset)
                     {
                         allBytes[offset] = buf[i];
                     }
@@ -402,7 +402,7 @@ namespace cssnf
                         this.BringToFront();
                         new Thread(() => { MessageBox.Show("출력 포트를 정지 할 수 없습니다.", "오류", MessageBoxButtons.OK, MessageBoxIcon.Exclamation); }).Start();
                         lbWaitForComport.Text = "을 해제 할 수 없었습니다. (최대 10분 후 연결 가능)";
-                        lbWaitForComport.ForeColor = Color.FromArgb(0xff, 0xff, 000, 000);
+                        lbWaitForComport.ForeColor = Color.FromArgb(0xff, 0xff, 0, 0);
                         return false;
                     }
                 }
@@ -1020,7 +1020,7 @@ namespace cssnf
                     using (var streamReader =
                         new StreamReader(httpResponse.GetResponseStream()))
                     {
-                        var serverResult = streamReader.ReadToEnd();
+                        streamReader.ReadToEnd();
                     }
                 }
                 else
@@ -1086,7 +1086,7 @@ namespace cssnf
                 // With several sets read in turn, the last set read decides the box.
                 this.Invoke(new MethodInvoker(() =>
                 {
-                    if (filterinfo.CR.ToString().Equals("Y"))
+                    if (filterinfo.CR.Equals("Y"))
                     {
                         chkCRUse.Checked = true;
                     }
@@ -1166,7 +1166,7 @@ namespace cssnf
                 StringBuilder sb = new StringBuilder(bytes.Length);
                 for (int i = 0; i < bytes.Length; i++)
                 {
-                    sb.AppendFormat("{0} ", (int) bytes[i]);
+                    sb.AppendFormat("{0} ", bytes[i]);
                 }
 
                 string json = JsonConvert.SerializeObject(new PortData()
@@ -1310,7 +1310,6 @@ namespace cssnf
                                     // default the type gives it.
                                     if(jo2.address.Length > 0)
                                     {
-                                        byte[] abyte = Encoding.Default.GetBytes(jo3.ToString());
                                         SendMessageToSyncApp(JsonConvert.SerializeObject(jo3));
                                     }
                                 }
@@ -1495,7 +1494,7 @@ namespace cssnf
                     SyncType = SYNC_APP_TYPE.APP_OLD;
                     // The old interface is told with a plain message carrying this window's
                     // handle. It then replies with WM_COPYDATA shop data.
-                    Utils.SendMessage(hwndCaller, (int) UM_AUTO_RECEIPT_OPENED, this.Handle, new IntPtr());
+                    Utils.SendMessage(hwndCaller, UM_AUTO_RECEIPT_OPENED, this.Handle, new IntPtr());
                 }
             };
             timer.Start();
@@ -1542,7 +1541,7 @@ namespace cssnf
                 System.Array data = (System.Array)e.data;
                 // The as-cast gives null when the monitor's array is not byte[]. Such data is not
                 // buffered, yet its length still counts toward iSent.
-                byte[] buffer = (object)data as byte[];
+                byte[] buffer = data as byte[];
 
                 if (buffer != null)
                 {
@@ -1672,7 +1671,7 @@ namespace cssnf
             FILTERS filter = m_listFilterInfo[filterNo];
             tbTarget.Text = filter.target;
             if (filter.CR == null) filter.CR = "N";
-            chkCRUse.Checked = filter.CR.Equals("Y") ? true : false;
+            chkCRUse.Checked = filter.CR.Equals("Y");
             return m_listFilterInfo[filterNo].FilterList[indexFilter];
         }
         #endregion
@@ -1808,8 +1807,7 @@ namespace cssnf
                             using (var jtr = new JsonTextReader(sr))
                             {
                                 var jser = new JsonSerializer();
-                                List<FILTERS> filters = new List<FILTERS>();
-                                filters = jser.Deserialize<List<FILTERS>>(jtr);
+                                List<FILTERS> filters = jser.Deserialize<List<FILTERS>>(jtr);
                                 if (filters != null)
                                 {
                                     // A non-null reply resets both sets to defaults first, so a
@@ -1925,8 +1923,7 @@ namespace cssnf
 
         private void btnUseBaemin_Click(object sender, EventArgs e)
         {
-            string presetName = "";
-            presetName = GetPresetName(cbPreset.SelectedIndex);
+            string presetName = GetPresetName(cbPreset.SelectedIndex);
             // Index 0 is the "select" placeholder and maps to an empty name. The user is sent back
             // in that case.
             if (presetName.Length < 1)
@@ -2034,8 +2031,7 @@ namespace cssnf
         }
         private void btnRemoveBaemin_Click(object sender, EventArgs e)
         {
-            string presetName = "";
-            presetName = GetPresetName(cbPreset.SelectedIndex);
+            string presetName = GetPresetName(cbPreset.SelectedIndex);
             if (presetName.Length < 1)
             {
                 if (MessageBox.Show("미리 정의 된 영수증이 선택 되지 않았습니다. 사용하실 영수증을 선택해 주세요", "영수증 선택", MessageBoxButtons.OK) == DialogResult.OK)
@@ -2140,7 +2136,7 @@ namespace cssnf
                     key = Registry.CurrentUser.CreateSubKey(registrySubKey);
                 }
 
-                key.SetValue("NewVersionShop", value == true ? "New" : "Old");
+                key.SetValue("NewVersionShop", value ? "New" : "Old");
                 if (!(key.GetValue("NewVersionShop") is string))
                 {
                     MessageBox.Show("정보가 저장 되지 않았습니다. 권한 문제 또는 윈도우 사용자 권한을 상승 시켜 주시기 바랍니다");
@@ -2174,7 +2170,7 @@ namespace cssnf
                 }
                 else
                 {
-                    return (key.GetValue("NewVersionShop").Equals("New") == true) ? true : false;
+                    return key.GetValue("NewVersionShop").Equals("New");
                 }
             }
             catch (Exception)
